@@ -25,6 +25,7 @@ public class GameManager : MonoBehaviour
 
     private GamemodeTypes _gamemodeType;
     private bool _isGameover;
+    private bool _isGameoverReported;
     /// <summary>
     /// Counts down only in SIXTY_SECONDS mode. In the other modes it stays at 300, so only
     /// IsGameover ends the game.
@@ -102,6 +103,13 @@ public class GameManager : MonoBehaviour
             // every frame once the game is over.
             Transform gameoverMenu = _gameoverGO.transform.GetChild(1);
             gameoverMenu.gameObject.SetActive(true);
+            // Reported once per match.
+            if (!_isGameoverReported)
+            {
+                _isGameoverReported = true;
+                UnlockGamemodeAchievements();
+                GPServices.PostScoreToLeaderboard(PlayerShooting.Instance.TotalShoots - PlayerShooting.Instance.FailedShoots);
+            }
             // A time scale of 0 also freezes deltaTime, so the timer stops.
             Time.timeScale = 0.0f;
         }
