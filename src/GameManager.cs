@@ -27,10 +27,10 @@ public class GameManager : MonoBehaviour
     private bool _isGameover;
     private bool _isGameoverReported;
     /// <summary>
-    /// Counts down only in SIXTY_SECONDS mode. In the other modes it stays at 300, so only
+    /// Counts down only in SIXTY_SECONDS mode. In the other modes it stays at 60, so only
     /// IsGameover ends the game.
     /// </summary>
-    private float _timer = 300;
+    private float _timer = 60;
 
     private static GameManager _instance = null;
     public static GameManager Instance

@@ -219,10 +219,6 @@ public class PlayerShooting : MonoBehaviour
         {
             FailedShoots++;
             TotalShoots++;
-            if (TotalShoots >= 1)
-            {
-                GameManager.Instance.IsGameover = true;
-            }
             if (TotalShoots == 150) {
                 GPServices.UnlockShotManiacAchievement();
             }

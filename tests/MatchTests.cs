@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -87,6 +90,61 @@ public class MatchTests : Play
         Assert.DoesNotContain("GOAL_FARMER", Output);
         Run("hit Goal");
         Assert.Equal(1, Lines("GOAL_FARMER_ACHIEVEMENT_ID at 100"));
+    }
+
+    [Fact]
+    public void MissIsCountedAndTheBallIsPlacedOnASpawnRowReadyAgain()
+    {
+        StartMatch(3);
+        Kick();
+        Run("hit Field");
+        Assert.Equal("sad", Get<Animation>("Player").playing);
+        Run("wait 5");
+        PlayerShooting ball = PlayerShooting.Instance;
+        Assert.Equal(1, ball.FailedShoots);
+        Assert.Equal("1", Get<Text>("Shots").text);
+        Assert.Equal("idle", Get<Animation>("Player").playing);
+        Assert.True(Active("Background"));
+        Assert.False(Get<Animator>("UI").bools["IsFadingOut"]);
+        Rigidbody body = Get<Rigidbody>("Ball");
+        Assert.True(body.freezeRotation);
+        Assert.Equal(new Vector3(0, 0, 0), body.velocity);
+        string spawn = string.Join(",", new[] { ball.PlayerPos, ball.BallPos, Camera.main.transform.position }
+            .SelectMany(v => new[] { v.x, v.y, v.z }));
+        string[] rows = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources/TextFiles/VectorPos.txt"));
+        Assert.Contains(rows, row => row.StartsWith(spawn + ","));
+
+        Kick();
+        Assert.Equal(15, body.velocity.z);
+        ball.TotalShoots = 149;
+        Run("hit Field", "wait 5");
+        Assert.Equal(1, Lines("SHOT_MANIAC_ACHIEVEMENT_ID at 100"));
+    }
+
+    [Fact]
+    public void ThreeLivesGoesOnAfterTwoMissesAndEndsAtTheThird()
+    {
+        StartMatch(3);
+        Miss();
+        Miss();
+        Assert.False(Active("GameoverMenu"));
+        Assert.Equal(1, Time.timeScale);
+        Miss();
+        Assert.True(Active("GameoverMenu"));
+        Assert.Equal(1, Lines("THREE_LIVES_ACHIEVEMENT_ID at 100"));
+    }
+
+    [Fact]
+    public void SixtySecondsEndsOnceSixtySecondsHaveRun()
+    {
+        StartMatch(1);
+        Assert.True(Active("TimerText"));
+        Assert.Equal("0:59", Get<Text>("TimerText").text);
+        Run("wait 59");
+        Assert.False(Active("GameoverMenu"));
+        Run("wait 1");
+        Assert.True(Active("GameoverMenu"));
+        Assert.Equal(1, Lines("TIME_ACHIEVEMENT_ID at 100"));
     }
 
     [Fact]
