@@ -187,10 +187,11 @@ public static class Program
     private static void Hit(GameObject other)
     {
         GameObject ball = GameObject.FindGameObjectWithTag("Ball");
+        bool trigger = other.GetComponent<Collider>().isTrigger;
         foreach ((GameObject self, GameObject touched) in new[] { (ball, other), (other, ball) })
             foreach (MonoBehaviour script in self.GetComponents<MonoBehaviour>())
             {
-                if (other.GetComponent<Collider>().isTrigger) Engine.Send(script, "OnTriggerEnter", touched.GetComponent<Collider>());
+                if (trigger) Engine.Send(script, "OnTriggerEnter", touched.GetComponent<Collider>());
                 else Engine.Send(script, "OnCollisionEnter", new Collision(touched));
             }
     }

@@ -113,7 +113,7 @@ namespace UnityEngine
         /// <summary>Keeps the root of the given object, or of the script's object, across loads.</summary>
         public static void DontDestroyOnLoad(Object o) => Engine.Root(o is Component c ? c.gameObject : (GameObject)o).kept = true;
         public static T FindObjectOfType<T>() where T : Object =>
-            Engine.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+            Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
     }
 
     public class GameObject : Object
@@ -160,7 +160,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public static GameObject FindGameObjectWithTag(string tag) =>
-            Engine.Objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
+            Engine.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
     }
 
     public class Component : Object
@@ -332,7 +332,8 @@ namespace UnityEngine
         private class Routine { public MonoBehaviour owner; public IEnumerator body; public int frame; public float until; }
 
         private static readonly List<(string name, Action build)> _scenes = new List<(string, Action)>();
-        private static readonly List<GameObject> _objects = new List<GameObject>();
+        /// <summary>The live objects in the order made; read in place by lookups that change nothing.</summary>
+        internal static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly List<Routine> _routines = new List<Routine>();
         private static int _pendingScene = -1;
         private static AsyncOperation _pendingAsync;
@@ -340,12 +341,12 @@ namespace UnityEngine
         private static int _frame;
         private static float _fixedTime;
 
-        public static IEnumerable<GameObject> Objects => _objects.ToList();
+        public static IEnumerable<GameObject> Objects => objects.ToList();
         public static int SceneCount => _scenes.Count;
 
         public static void AddScene(string name, Action build) => _scenes.Add((name, build));
         internal static int SceneIndex(string name) => _scenes.FindIndex(s => s.name == name);
-        internal static void Add(GameObject go) => _objects.Add(go);
+        internal static void Add(GameObject go) => objects.Add(go);
 
         internal static AsyncOperation Load(int index, AsyncOperation async)
         {
@@ -364,12 +365,12 @@ namespace UnityEngine
                 go.components.ForEach(c => c.destroyed = true);
                 go.destroyed = true;
                 go.transform.SetParent(null);
-                _objects.Remove(go);
+                objects.Remove(go);
             }
         }
 
         private static List<MonoBehaviour> Scripts() =>
-            _objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
+            objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
 
         /// <summary>Awake for scripts on active objects that have had none, unless a scene is being built.</summary>
         internal static void Wake()
