@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Reads line-based records from three Resources text assets. Callers pick the record by zero-based
@@ -42,19 +43,19 @@ public class DataLoader : MonoBehaviour {
     public void ReadVectorPos(int index) {
         var lines = _vectorPos.text.Split("\n"[0]);
         // A record needs ten comma-separated numbers: player xyz, ball xyz, camera xyz, then
-        // xPower. Fewer throws. float.Parse follows the current culture's decimal separator.
+        // xPower. Fewer throws. The numbers are read with a dot as decimal separator on any locale.
         var compoments = lines[index].Split(","[0]);
 
-        float playerPosX = float.Parse(compoments[0]);
-        float playerPosY = float.Parse(compoments[1]);
-        float playerPosZ = float.Parse(compoments[2]);
-        float ballPosX = float.Parse(compoments[3]);
-        float ballPosY = float.Parse(compoments[4]);
-        float ballPosZ = float.Parse(compoments[5]);
-        float cameraPosX = float.Parse(compoments[6]);
-        float cameraPosY = float.Parse(compoments[7]);
-        float cameraPosZ = float.Parse(compoments[8]);
-        float xPower = float.Parse(compoments[9]);
+        float playerPosX = float.Parse(compoments[0], CultureInfo.InvariantCulture);
+        float playerPosY = float.Parse(compoments[1], CultureInfo.InvariantCulture);
+        float playerPosZ = float.Parse(compoments[2], CultureInfo.InvariantCulture);
+        float ballPosX = float.Parse(compoments[3], CultureInfo.InvariantCulture);
+        float ballPosY = float.Parse(compoments[4], CultureInfo.InvariantCulture);
+        float ballPosZ = float.Parse(compoments[5], CultureInfo.InvariantCulture);
+        float cameraPosX = float.Parse(compoments[6], CultureInfo.InvariantCulture);
+        float cameraPosY = float.Parse(compoments[7], CultureInfo.InvariantCulture);
+        float cameraPosZ = float.Parse(compoments[8], CultureInfo.InvariantCulture);
+        float xPower = float.Parse(compoments[9], CultureInfo.InvariantCulture);
 
         PlayerShooting.Instance.BallPos = new Vector3(ballPosX, ballPosY, ballPosZ);
         Camera.main.transform.position = new Vector3(cameraPosX, cameraPosY, cameraPosZ);
@@ -67,15 +68,15 @@ public class DataLoader : MonoBehaviour {
         // A record needs nine numbers: player, ball and camera Euler angles in degrees.
         var compoments = lines[index].Split(","[0]);
 
-        float playerRotX = float.Parse(compoments[0]);
-        float playerRotY = float.Parse(compoments[1]);
-        float playerRotZ = float.Parse(compoments[2]);
-        float ballRotX = float.Parse(compoments[3]);
-        float ballRotY = float.Parse(compoments[4]);
-        float ballRotZ = float.Parse(compoments[5]);
-        float cameraRotX = float.Parse(compoments[6]);
-        float cameraRotY = float.Parse(compoments[7]);
-        float cameraRotZ = float.Parse(compoments[8]);
+        float playerRotX = float.Parse(compoments[0], CultureInfo.InvariantCulture);
+        float playerRotY = float.Parse(compoments[1], CultureInfo.InvariantCulture);
+        float playerRotZ = float.Parse(compoments[2], CultureInfo.InvariantCulture);
+        float ballRotX = float.Parse(compoments[3], CultureInfo.InvariantCulture);
+        float ballRotY = float.Parse(compoments[4], CultureInfo.InvariantCulture);
+        float ballRotZ = float.Parse(compoments[5], CultureInfo.InvariantCulture);
+        float cameraRotX = float.Parse(compoments[6], CultureInfo.InvariantCulture);
+        float cameraRotY = float.Parse(compoments[7], CultureInfo.InvariantCulture);
+        float cameraRotZ = float.Parse(compoments[8], CultureInfo.InvariantCulture);
 
         PlayerShooting.Instance.BallRot = new Vector3(ballRotX, ballRotY, ballRotZ);
         Camera.main.transform.eulerAngles = new Vector3(cameraRotX, cameraRotY, cameraRotZ);

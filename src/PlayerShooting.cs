@@ -169,6 +169,8 @@ public class PlayerShooting : MonoBehaviour
                     _playerAnimation.CrossFade("shooter");
                     // The force waits 1.6 s so the kick animation plays first.
                     yield return new WaitForSeconds(1.6f);
+                    // A release during the wait may have kicked already.
+                    if (!_canShoot) yield break;
                     gameObject.GetComponent<AudioSource>().Play();
                     _ballRB.freezeRotation = false;
                     if (_lastPos.x > _firstPos.x) {
@@ -187,6 +189,7 @@ public class PlayerShooting : MonoBehaviour
                     {
                         _playerAnimation.CrossFade("shooter");
                         yield return new WaitForSeconds(1.6f);
+                        if (!_canShoot) yield break;
                         gameObject.GetComponent<AudioSource>().Play();
                         _ballRB.freezeRotation = false;
                         _ballRB.AddForce(new Vector3(Random.Range(XPower-1, XPower+1), y, 15) * _power);
@@ -255,10 +258,11 @@ public class PlayerShooting : MonoBehaviour
     {
         if (col.gameObject.tag == "Stadium" && _wasKicked)
         {
+            // Cleared before the wait, so further contacts of this shot start no second reset.
+            _wasKicked = false;
             StartCoroutine(PlaySadAnim());
             yield return new WaitForSeconds(2);
             Reset();
-            _wasKicked = false;
             if (!TriggerGoal.Instance.IsGoal && !GameManager.Instance.IsGameover)
             {
                 // The mode limits are exact matches: one miss for KNOCKOUT, three misses for
@@ -284,10 +288,10 @@ public class PlayerShooting : MonoBehaviour
         if (info.gameObject.tag == "Field" || info.gameObject.tag == "Stadium" || info.gameObject.tag == "Pole")
         {
             if (_wasKicked) {
+                _wasKicked = false;
                 StartCoroutine(PlaySadAnim());
                 yield return new WaitForSeconds(2);
                 Reset();
-                _wasKicked = false;
 
                 if (!TriggerGoal.Instance.IsGoal && !GameManager.Instance.IsGameover)
                 {

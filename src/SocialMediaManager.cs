@@ -10,12 +10,21 @@ public class SocialMediaManager : MonoBehaviour
     {
         // Retries the share after any login finishes, whatever the result flag says, so the post
         // goes out once the player signs in.
-        ProfileEvents.OnLoginFinished += delegate(UserProfile userProfile, bool value, string payload)
-        {
-            Share();
-        };
+        ProfileEvents.OnLoginFinished += OnLoginFinished;
 
         SoomlaProfile.Initialize();
+    }
+
+    // The event is static, so the handler is removed with this manager, or a later match's login
+    // would share from it too.
+    void OnDestroy ()
+    {
+        ProfileEvents.OnLoginFinished -= OnLoginFinished;
+    }
+
+    private void OnLoginFinished (UserProfile userProfile, bool value, string payload)
+    {
+        Share();
     }
 
     /// <summary>

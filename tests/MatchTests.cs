@@ -57,7 +57,8 @@ public class MatchTests : Play
         Run("swipe 540 300 540 1300", "wait 1");
         Assert.Equal("shooter", Get<Animation>("Player").playing);
         Assert.Equal(0, Get<Rigidbody>("Ball").velocity.z);
-        Run("wait 1");
+        // A second release during the kick animation adds no second force.
+        Run("swipe 540 300 540 1300", "wait 2");
         Vector3 velocity = Get<Rigidbody>("Ball").velocity;
         Assert.True(velocity.y > 0);
         Assert.Equal(15, velocity.z);
@@ -97,7 +98,8 @@ public class MatchTests : Play
     {
         StartMatch(3);
         Kick();
-        Run("hit Field");
+        // A bounce is a second contact of the same miss.
+        Run("hit Field", "wait 0.5", "hit Field");
         Assert.Equal("sad", Get<Animation>("Player").playing);
         Run("wait 5");
         PlayerShooting ball = PlayerShooting.Instance;

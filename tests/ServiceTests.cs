@@ -88,14 +88,22 @@ public class ServiceTests : Play
         Miss();
         Run("click SocialMedia Share");
         Assert.DoesNotContain("Soomla", Output);
-        Run("click SocialMedia SetTwitterProvider", "click SocialMedia Share");
-        Assert.Contains("Soomla: logged in to Twitter\nSoomla: Twitter status: I have just scored 1 goals", Output);
-        Run("click SocialMedia Share");
-        Assert.Equal(1, Lines("logged in to Twitter"));
-        Assert.Equal(2, Lines("Twitter status"));
         Run("click SocialMedia SetFacebookProvider", "click SocialMedia Share");
         Assert.Contains("Soomla: logged in to Facebook\nSoomla: Facebook story: ", Output);
         Assert.Contains("I have just scored 1 .", Output);
+
+        // The next match's login shares from that match's manager alone.
+        Run("click UI QuitToMenu", "wait 2");
+        StartMatch(4);
+        Kick();
+        Run("hit Goal", "hit Field", "wait 5");
+        Miss();
+        Run("click SocialMedia SetTwitterProvider", "click SocialMedia Share");
+        Assert.Contains("Soomla: logged in to Twitter\nSoomla: Twitter status: I have just scored 1 goals", Output);
+        Assert.Equal(1, Lines("Facebook story"));
+        Run("click SocialMedia Share");
+        Assert.Equal(1, Lines("logged in to Twitter"));
+        Assert.Equal(2, Lines("Twitter status"));
     }
 
     [Fact]
