@@ -153,8 +153,7 @@ public class MatchTests : Play
     public void KnockoutEndsAtTheFirstMissAndReportsOnce()
     {
         StartMatch(4);
-        Kick();
-        Run("hit Goal", "hit Field", "wait 5");
+        Goal();
         Assert.False(Active("GameoverMenu"));
         Miss();
         Assert.True(Active("GameoverMenu"));

@@ -46,6 +46,7 @@ public abstract class Play
 
     protected static void Kick() => Run("swipe 540 300 540 1300", "wait 2");
     protected static void Miss() => Run("swipe 540 300 540 1300", "wait 2", "hit Field", "wait 5");
+    protected static void Goal() => Run("swipe 540 300 540 1300", "wait 2", "hit Goal", "hit Field", "wait 5");
 
     protected static T Get<T>(string name) => Program.Find(name).GetComponent<T>();
     protected static bool Active(string name) => Program.Find(name).activeInHierarchy;

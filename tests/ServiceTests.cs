@@ -83,8 +83,7 @@ public class ServiceTests : Play
     public void SharingLogsInFirstThenPostsTheGoals()
     {
         StartMatch(4);
-        Kick();
-        Run("hit Goal", "hit Field", "wait 5");
+        Goal();
         Miss();
         Run("click SocialMedia Share");
         Assert.DoesNotContain("Soomla", Output);
@@ -95,8 +94,7 @@ public class ServiceTests : Play
         // The next match's login shares from that match's manager alone.
         Run("click UI QuitToMenu", "wait 2");
         StartMatch(4);
-        Kick();
-        Run("hit Goal", "hit Field", "wait 5");
+        Goal();
         Miss();
         Run("click SocialMedia SetTwitterProvider", "click SocialMedia Share");
         Assert.Contains("Soomla: logged in to Twitter\nSoomla: Twitter status: I have just scored 1 goals", Output);
