@@ -39,26 +39,26 @@ namespace MibeNex {
             }
         }
 
-        public void LoadLevel(string levelName, Image fillImage, GameObject go1) {
+        public void LoadLevel(string levelName, Image fillImage, GameObject loadingPanelGO) {
             // The coroutine runs to its first yield at once, so _async is set before Update can
             // read it through the image.
-            StartCoroutine(ILoadLevel(levelName, false, false, go1));
+            StartCoroutine(ILoadLevel(levelName, false, false, loadingPanelGO));
             _fillImage = fillImage;
         }
 
-        public void LoadLevel(int level, Image fillImage, GameObject go1) {
-            StartCoroutine(ILoadLevel(level, false, false, go1));
+        public void LoadLevel(int level, Image fillImage, GameObject loadingPanelGO) {
+            StartCoroutine(ILoadLevel(level, false, false, loadingPanelGO));
             _fillImage = fillImage;
         }
 
-        public void LoadLevel(string levelName, Image fillImage, Text textProgress, GameObject go1) {
-            StartCoroutine(ILoadLevel(levelName, false, true, go1));
+        public void LoadLevel(string levelName, Image fillImage, Text textProgress, GameObject loadingPanelGO) {
+            StartCoroutine(ILoadLevel(levelName, false, true, loadingPanelGO));
             _fillImage = fillImage;
             _textProgress = textProgress;
         }
 
-        public void LoadLevel(int level, Image fillImage, Text textProgress, GameObject go1) {
-            StartCoroutine(ILoadLevel(level, false, true, go1));
+        public void LoadLevel(int level, Image fillImage, Text textProgress, GameObject loadingPanelGO) {
+            StartCoroutine(ILoadLevel(level, false, true, loadingPanelGO));
             _fillImage = fillImage;
             _textProgress = textProgress;
         }
@@ -67,24 +67,24 @@ namespace MibeNex {
             return _isDone;
         }
 
-        private IEnumerator ILoadLevel(string levelName, bool isEnabled, bool isUsingText, GameObject go1) {
+        private IEnumerator ILoadLevel(string levelName, bool isEnabled, bool isUsingText, GameObject loadingPanelGO) {
             _async = Application.LoadLevelAsync(levelName);
             while (!_async.isDone) {
                 // Progress is checked about once a second. Yielding a bool only waits one frame.
                 yield return new WaitForSeconds(1);
                 yield return _async.isDone;
             }
-            // go1 is hidden only after the load has finished.
-            go1.SetActive(false);
+            // The loading panel is hidden only after the load has finished.
+            loadingPanelGO.SetActive(false);
         }
 
-        private IEnumerator ILoadLevel(int level, bool isEnabled, bool isUsingText, GameObject go1) {
+        private IEnumerator ILoadLevel(int level, bool isEnabled, bool isUsingText, GameObject loadingPanelGO) {
             _async = Application.LoadLevelAsync(level);
             while (!_async.isDone) {
                 yield return new WaitForSeconds(1);
                 yield return _async.isDone;
             }
-            go1.SetActive(false);
+            loadingPanelGO.SetActive(false);
         }
     }
 }
