@@ -15,7 +15,7 @@ public class GameManager : MonoBehaviour
         KNOCKOUT
     }
 
-    private GameObject _gameoverGO;
+    private GameObject _uiGO;
     [SerializeField] private GameObject _playerHeadGO;
     [SerializeField] private Material _playerMatUniform;
     [SerializeField] private Material _playerMatSkin;
@@ -65,7 +65,7 @@ public class GameManager : MonoBehaviour
         Physics.gravity = new Vector3(0, -2.5f, 0);
 
         _teamCrowdSound = GetComponent<AudioSource>();
-        _gameoverGO = GameObject.FindGameObjectWithTag("UI");
+        _uiGO = GameObject.FindGameObjectWithTag("UI");
         // The chosen team must be set in UITeamMenu before this scene loads.
         _teamCrowdSound.clip = TeamManager.Instance.GetTeamCrowdSound(UITeamMenu.ChoosenTeamName);
 
@@ -101,7 +101,7 @@ public class GameManager : MonoBehaviour
         {
             // The game-over menu must stay the second child of the object tagged "UI". This runs
             // every frame once the game is over.
-            Transform gameoverMenu = _gameoverGO.transform.GetChild(1);
+            Transform gameoverMenu = _uiGO.transform.GetChild(1);
             gameoverMenu.gameObject.SetActive(true);
             // Reported once per match.
             if (!_isGameoverReported)
