@@ -38,10 +38,10 @@ public class TeamManager : MonoBehaviour {
     }
 
     public Texture GetPlayerHairTexture() {
-        String[] str = new String[] { "BlackHair", "BlondeHair", "BrownHair" };
+        String[] hairTextureNames = new String[] { "BlackHair", "BlondeHair", "BrownHair" };
         // The integer Range excludes its upper bound, so each of the three colours is equally
         // likely.
-        string tmpPath = "HairTextures/" + str[UnityEngine.Random.Range(0, str.Length)];
+        string tmpPath = "HairTextures/" + hairTextureNames[UnityEngine.Random.Range(0, hairTextureNames.Length)];
         return (Texture)Resources.Load(tmpPath, typeof(Texture));
     }
 
