@@ -65,8 +65,8 @@ public class UIIngame : MonoBehaviour
         _uiManagerGO = GameObject.FindGameObjectWithTag("MainUI");
         _teamFlag.sprite = TeamManager.Instance.GetFlagImage(UITeamMenu.TeamIndex);
         _teamName.text = DataLoader.Instance.ReadCoreLines(UITeamMenu.TeamIndex);
-        // The timer is shown only when mode index 1 is chosen.
-        if (UIModeMenu.GamemodeIndex == 1) {
+        // The timer is shown only in sixty-seconds mode.
+        if (UIModeMenu.GamemodeIndex == (int)GameManager.GamemodeTypes.SIXTY_SECONDS) {
             _timerGO.SetActive(true);
             _timerTextGO.SetActive(true);
         }
