@@ -144,7 +144,6 @@ public class PlayerShooting : MonoBehaviour
         {
             _triggerBall = true;
             _wasKicked = true;
-        } else {
         }
     }
     private IEnumerator Shoot ()
@@ -233,8 +232,8 @@ public class PlayerShooting : MonoBehaviour
         yield return new WaitForSeconds(2.6f);
         gameObject.transform.rotation = Quaternion.identity;
         _playerAnimation.CrossFade("idle");
-        _ballRB.velocity  = new Vector3(0, 0, 0);
-        _ballRB.angularVelocity = new Vector3(0, 0, 0);
+        _ballRB.velocity  = Vector3.zero;
+        _ballRB.angularVelocity = Vector3.zero;
         SetRandomPos(Random.Range(0, 19));
         _ballRB.freezeRotation = true;
         // IsGoal is cleared after the miss check above and after the wait, so it covers exactly
